@@ -134,7 +134,7 @@ namespace TuanStu.Web
                 {
                     string save_path = ConfigurationManager.AppSettings["AdImgUrl"].ToString();;        //存储路径
                     string error_message = "";
-                    if (WebUtility.UploadFile(ref ImgUpload, save_path, out imgurl, out error_message)==false)
+                    if (WebUtility.UploadFile(ref ImgUpload, save_path, ref imgurl, ref error_message)==false)
                     {
                         LabelTip.Text = error_message;
                         return;
