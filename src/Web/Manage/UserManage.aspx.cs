@@ -97,9 +97,14 @@ public partial class Manage_UserManage : System.Web.UI.Page
         // and the first control in the Controls collection of that cell
         string usernameToRemove = ((DataBoundLiteralControl)UsersInRoleGrid.Rows[index].Cells[0].Controls[0]).Text;
         // remove the user from the selected role
-        try { Roles.RemoveUserFromRole(usernameToRemove, RolesListBox.SelectedItem.Value); }
-        catch (Exception e) { LabelTip.Text = "在移除用户的过程中发生名为" + e.GetType().ToString() + "的错误"; }
-        ClientScript.RegisterClientScriptBlock(this.GetType(), "succeed","<script>alert('添加成功');</script>");
+        try
+        {
+            Roles.RemoveUserFromRole(usernameToRemove, RolesListBox.SelectedItem.Value);
+            UsersInRoleGrid.DataSource = Roles.GetUsersInRole(RolesListBox.SelectedItem.Value);
+            UsersInRoleGrid.DataBind();
+        }
+        catch (Exception e) { LabelTip.Text = "在移除用户的过程中发生名为" + e.GetType().ToString() + "的错误"; return; }
+        ClientScript.RegisterClientScriptBlock(this.GetType(), "succeed","<script>alert('移除成功');</script>");
     }
     #endregion
 
