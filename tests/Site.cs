@@ -53,11 +53,13 @@ namespace TuanStu.Tests
 
         public void Dispose() => Process.Start("kill", $"-- -{server.Id}").WaitForExit();
 
-        public void Sql(string sql)
+        public string Sql(string sql)
         {
-            var sqlite = Process.Start(new ProcessStartInfo("sqlite3", new[] { "-cmd", ".timeout 5000", Database, sql }));
+            var sqlite = Process.Start(new ProcessStartInfo("sqlite3", new[] { "-cmd", ".timeout 5000", Database, sql }) { RedirectStandardOutput = true });
+            string output = sqlite.StandardOutput.ReadToEnd().Trim();
             sqlite.WaitForExit();
             Assert.Equal(0, sqlite.ExitCode);
+            return output;
         }
 
         public async Task<Form> Get(string path) => await Read(await client.GetAsync(path));
@@ -78,7 +80,9 @@ namespace TuanStu.Tests
                 foreach (Match file in Regex.Matches(form.Html, "<input type=\"file\" name=\"([^\"]*)\""))
                 {
                     string name = file.Groups[1].Value, fileName = files?.GetValueOrDefault(name) ?? "";
-                    multipart.Add(new ByteArrayContent(fileName == "" ? new byte[0] : new byte[] { 0x89, 0x50, 0x4E, 0x47 }), name, fileName);
+                    var part = new ByteArrayContent(fileName == "" ? new byte[0] : new byte[] { 0x89, 0x50, 0x4E, 0x47 });
+                    part.Headers.ContentDisposition = new("form-data") { Name = $"\"{name}\"", FileName = $"\"{fileName}\"" };
+                    multipart.Add(part);
                 }
                 content = multipart;
             }

@@ -1,0 +1,19 @@
+-- 站点数据库：启动时若TuanStu.db不存在，由此文件创建
+CREATE TABLE Address (AddressId INTEGER PRIMARY KEY, Name TEXT NOT NULL, ParentId INTEGER NOT NULL);
+INSERT INTO Address VALUES (1, '东区', 0), (2, '西区', 0), (3, '东区大学', 1), (4, '东区学院', 1), (5, '西区大学', 2), (6, '西区学院', 2);
+
+CREATE TABLE ShopType (Id INTEGER PRIMARY KEY, TypeName TEXT NOT NULL, FlagName TEXT NOT NULL);
+INSERT INTO ShopType VALUES (1, '美食', 'Shop'), (2, '购物', 'Shop'), (3, '传媒', 'Medium'), (4, '生活', 'Life'), (5, '酒店', 'Hotel');
+
+CREATE TABLE Shop (ShopId INTEGER PRIMARY KEY, AreaId INTEGER NOT NULL, Name TEXT NOT NULL, Description TEXT NOT NULL,
+  Image TEXT NOT NULL, Phone TEXT NOT NULL, Address TEXT NOT NULL, Valid INTEGER NOT NULL, BossId INTEGER NOT NULL,
+  ShopTypeId INTEGER NOT NULL, HitCount INTEGER NOT NULL, OrderCount INTEGER NOT NULL, Notice TEXT NOT NULL, CouponUrl TEXT NOT NULL);
+CREATE TABLE ShopSchool (ShopId INTEGER NOT NULL, SchoolId INTEGER NOT NULL);
+
+CREATE TABLE Advertisement (Id INTEGER PRIMARY KEY, ShopId INTEGER NOT NULL, Detail TEXT NOT NULL, Image TEXT NOT NULL,
+  Priority INTEGER NOT NULL, StartDate DATETIME NOT NULL, EndDate DATETIME NOT NULL, Valid INTEGER NOT NULL);
+
+CREATE TABLE ItemType (Id INTEGER PRIMARY KEY, Name TEXT NOT NULL, Belongs TEXT NOT NULL);
+
+-- 订单由前台下单写入
+CREATE TABLE Orders (OrderId INTEGER PRIMARY KEY, ShopId INTEGER NOT NULL, UserId INTEGER NOT NULL, OrderDate DATETIME NOT NULL);
