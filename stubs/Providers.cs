@@ -172,11 +172,8 @@ namespace TuanStu.Stubs
                 SettingsPropertyValue value = new SettingsPropertyValue(property);
                 string stored = SqlHelper.Query("SELECT PropertyValue FROM Profiles WHERE UserName = @p0 AND PropertyName = @p1",
                     r => (string)r[0], context["UserName"], property.Name).FirstOrDefault();
-                if (stored != null)
-                {
-                    value.PropertyValue = Convert.ChangeType(stored, property.PropertyType);
-                    value.IsDirty = false;
-                }
+                value.PropertyValue = Convert.ChangeType(stored ?? property.DefaultValue, property.PropertyType);
+                value.IsDirty = false;
                 values.Add(value);
             }
             return values;
