@@ -20,6 +20,8 @@ namespace TuanStu.Tests
 
             page.Set("shop_name_box", "新开张小店").Set("shop_info_box", "好吃").Set("shop_phone_box", "123").Set("shop_address_box", "一号路")
                 .Set("SchoolsCheckBoxList$1", "4").Set("ListBoxShopManagers", "manager1").Set("DropDownListShopType", "4");
+            var notImage = await site.Post(page, "publish_Button", files: new Dictionary<string, string> { ["ImgUpload"] = "shop.txt" });
+            Assert.StartsWith("上传图片时发生错误：", notImage.Text("LabelTip"));
             page = await site.Post(page, "publish_Button", files: new Dictionary<string, string> { ["ImgUpload"] = "shop.png" });
             Assert.Contains("发布、修改成功", page.Html);
             Assert.DoesNotContain("manager1", page.Options("ListBoxShopManagers"));

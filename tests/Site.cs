@@ -46,7 +46,8 @@ namespace TuanStu.Tests
                 {
                     if (client.GetAsync("Default.aspx").Result.IsSuccessStatusCode) break;
                 }
-                catch (AggregateException) when (i < 120) { }
+                catch (AggregateException) { }
+                Assert.True(i < 120, "the site did not start");
                 Thread.Sleep(1000);
             }
         }
