@@ -18,6 +18,7 @@ namespace TuanStu.BLL
                 Convert.ToBoolean(r["Valid"]));
         }
 
+        //args的第二个（@p1）为条数
         private IList<AdvertisementInfo> GetAdvertisements(string where, params object[] args)
         {
             return SqlHelper.Query("SELECT a.*, s.Name AS ShopName, s.ShopTypeId FROM Advertisement a JOIN Shop s ON s.ShopId = a.ShopId WHERE "
