@@ -37,6 +37,7 @@ namespace TuanStu.Tests
         {
             for (int i = 1; i <= 11; i++)
                 site.Sql($"INSERT INTO Shop VALUES (NULL, 2, '分页店{i}', '', '', '', '', 1, {100 + i}, 3, 0, 0, '', '')");
+            site.Sql("INSERT INTO Shop VALUES (NULL, 1, '分页东店', '', '', '', '', 1, 112, 3, 0, 0, '', '')");
             var page = await site.Get("ShopManage.aspx");
             Assert.DoesNotContain("分页店", page.Html);
             page = await site.Post(page.Set("shop_area_list", "2"), target: "shop_area_list");
@@ -51,6 +52,11 @@ namespace TuanStu.Tests
             Assert.Contains("分页店11", page.Html);
             page = await site.Post(page, "PreviewButton");
             Assert.Equal(10, Rows(page));
+
+            page = await site.Post(page, "NextButton");
+            page = await site.Post(page.Set("shop_area_list", "1"), target: "shop_area_list");
+            Assert.Equal("1", page.Text("CurrentPage"));
+            Assert.Contains("分页东店", page.Html);
         }
 
         [Fact]

@@ -31,6 +31,8 @@ namespace TuanStu.Tests
             await site.Post(page.Set("UsersListBox", "student1", "student2"), "ButtonAddUsers");
             page = await SelectRole("Admin");
             Assert.Contains("<td>student2</td>", page.Html);
+            var again = await site.Post(page.Set("UsersListBox", "student2"), "ButtonAddUsers");
+            Assert.Equal("用户student2已在角色Admin中", again.Text("LabelTip"));
             string remove = Regex.Match(page.Html, "<td>student1</td>.*?(Remove\\$\\d+)").Groups[1].Value;
 
             page = await site.Post(page, target: "UsersInRoleGrid", argument: remove);
@@ -47,6 +49,8 @@ namespace TuanStu.Tests
             var page = await site.Get("UserManage.aspx");
             page = await site.Post(page.Set("BoxRoleName", "Editor"), "ButtonAddRole");
             Assert.Contains("Editor", page.Options("RolesListBox"));
+            page = await site.Post(page.Set("BoxRoleName", "Editor"), "ButtonAddRole");
+            Assert.Equal("角色Editor已存在", page.Text("LabelTip"));
 
             page = await site.Post(page.Set("RolesListBox", "Editor"), "ButtonRemoveRole");
             Assert.DoesNotContain("Editor", page.Options("RolesListBox"));

@@ -126,6 +126,7 @@ namespace TuanStu.Web
         //以地区更新商家列表
         protected void shop_area_list_SelectedIndexChanged(object sender, EventArgs e)
         {
+            CurrentPage.Text = "1";
             RepShopListDataBind();
         }
 
@@ -306,6 +307,7 @@ namespace TuanStu.Web
         //根据类型刷新shop
         protected void DropDownList_type_SelectedIndexChanged(object sender, EventArgs e)
         {
+            CurrentPage.Text = "1";
             RepShopListDataBind();
         }
 

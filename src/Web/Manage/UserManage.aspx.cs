@@ -82,7 +82,7 @@ public partial class Manage_UserManage : System.Web.UI.Page
             UsersInRoleGrid.DataBind();
         }
         catch (Exception e)
-        { LabelTip.Text = e.Message; }
+        { LabelTip.Text = e.Message; return; }
         Response.Redirect("~/Manage/UserManage.aspx");
     }
     #endregion
@@ -139,7 +139,8 @@ public partial class Manage_UserManage : System.Web.UI.Page
 
         string roleName = WebUtility.InputText(BoxRoleName.Text, 10);
 
-        Roles.CreateRole(roleName);
+        try { Roles.CreateRole(roleName); }
+        catch (Exception ex) { LabelTip.Text = ex.Message; return; }
         rolesArray = Roles.GetAllRoles();
         RolesListBox.DataSource = rolesArray;
         RolesListBox.DataBind();
