@@ -24,7 +24,7 @@ namespace TuanStu.Web
 
             if (!IsPostBack)
             {
-                int id = int.Parse(Request.QueryString["id"].ToString());
+                int id = int.Parse(Request.QueryString["id"]);
                 advertisementInfo = advertisement.GetAdvertisement(id);
                 if (advertisementInfo == null)
                 {
@@ -47,7 +47,7 @@ namespace TuanStu.Web
 
         public void Initialize()
         {
-            ShopName.Text = advertisementInfo.ShopName.ToString().Trim();
+            ShopName.Text = advertisementInfo.ShopName.Trim();
             AdvertisementImage.ImageUrl = advertisementInfo.Image;
             Detail_Box.Text = advertisementInfo.Detail.Trim();
             DropDownPriority.SelectedValue = advertisementInfo.Priority.ToString();

@@ -120,7 +120,7 @@ namespace TuanStu.Web
             if (!string.IsNullOrEmpty(DropList_ShopList.SelectedValue) && !string.IsNullOrEmpty(Detail_Box.Text))
             {
                 #region    赋值
-                int shopId = int.Parse(WebUtility.InputText(DropList_ShopList.SelectedValue.ToString(), 50));       //用户选择的商铺名
+                int shopId = int.Parse(WebUtility.InputText(DropList_ShopList.SelectedValue, 50));       //用户选择的商铺名
                 ShopInfo si = shop.GetShop(shopId);
                 string shopName = si.Name;
                 string detail = WebUtility.InputText(Detail_Box.Text, 200);

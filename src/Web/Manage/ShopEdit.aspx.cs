@@ -24,7 +24,7 @@ public partial class Manage_ShopEdit : System.Web.UI.Page
             int shopId = -1;
             try
             {
-                shopId = int.Parse(Request.QueryString["id"].ToString().Trim());
+                shopId = int.Parse(Request.QueryString["id"].Trim());
             }
             catch
             {
@@ -55,7 +55,7 @@ public partial class Manage_ShopEdit : System.Web.UI.Page
         //商家所属大区
         AreaLabel.Text = address.GetAddress(shopInfo.AreaId).Name;
         //绑定复选框--活动学校
-        IList<AddressInfo> schools = address.GetSchools(int.Parse(shopInfo.AreaId.ToString()));
+        IList<AddressInfo> schools = address.GetSchools(shopInfo.AreaId);
         SchoolsCheckBoxList.DataSource = schools;
         SchoolsCheckBoxList.DataTextField = "Name";
         SchoolsCheckBoxList.DataValueField = "AddressId";
@@ -75,7 +75,7 @@ public partial class Manage_ShopEdit : System.Web.UI.Page
         }
         shop_name_box.Text = shopInfo.Name.Trim();
         shop_info_box.Text = shopInfo.Description.Trim();
-        shop_phone_box.Text = shopInfo.Phone.ToString().Trim();
+        shop_phone_box.Text = shopInfo.Phone.Trim();
         shop_address_box.Text = shopInfo.Address.Trim();
         ShopImg.ImageUrl = shopInfo.Image.Trim();
         CouponImg.ImageUrl = shopInfo.CouponUrl.Trim();
@@ -123,7 +123,7 @@ public partial class Manage_ShopEdit : System.Web.UI.Page
         {
             if (SchoolsCheckBoxList.Items[i].Selected)
             {
-                schools.Add(int.Parse(SchoolsCheckBoxList.Items[i].Value.ToString()));
+                schools.Add(int.Parse(SchoolsCheckBoxList.Items[i].Value));
             }
         }
         shopInfo.Schools = schools;

@@ -99,7 +99,7 @@ namespace TuanStu.Web
             //复选框--活动学校
             try
             {
-                IList<AddressInfo> schools = address.GetSchools(int.Parse(area_radio.SelectedValue.ToString()));
+                IList<AddressInfo> schools = address.GetSchools(int.Parse(area_radio.SelectedValue));
                 SchoolsCheckBoxList.DataSource = schools;
                 SchoolsCheckBoxList.DataTextField = "Name";
                 SchoolsCheckBoxList.DataValueField = "AddressId";
@@ -116,7 +116,7 @@ namespace TuanStu.Web
 
         protected void area_radio_SelectedIndexChanged(object sender, EventArgs e)
         {
-            IList<AddressInfo> schools = address.GetSchools(int.Parse(area_radio.SelectedValue.ToString()));
+            IList<AddressInfo> schools = address.GetSchools(int.Parse(area_radio.SelectedValue));
             SchoolsCheckBoxList.DataSource = schools;
             SchoolsCheckBoxList.DataTextField = "Name";
             SchoolsCheckBoxList.DataValueField = "AddressId";
@@ -263,7 +263,7 @@ namespace TuanStu.Web
                 {
                     if (SchoolsCheckBoxList.Items[i].Selected)
                     {
-                        schools.Add(int.Parse(SchoolsCheckBoxList.Items[i].Value.ToString()));
+                        schools.Add(int.Parse(SchoolsCheckBoxList.Items[i].Value));
                     }
                 }
                 if(profileHelper==null){

@@ -22,7 +22,7 @@ public partial class Manage_TypeEdit : System.Web.UI.Page
             return;
         }
 
-        typeId = int.Parse(Request.QueryString["id"].ToString());
+        typeId = int.Parse(Request.QueryString["id"]);
         typeInfo = itemType.GetItemType(typeId);
 
         if (!IsPostBack)
