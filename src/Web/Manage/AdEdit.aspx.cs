@@ -71,8 +71,7 @@ namespace TuanStu.Web
             #endregion
 
             #region 文本处理
-            int tempPriority = int.Parse(DropDownPriority.SelectedValue);
-            advertisementInfo.Priority = tempPriority;
+            advertisementInfo.Priority = int.Parse(DropDownPriority.SelectedValue);
             advertisementInfo.Detail = Detail_Box.Text.Trim();
             #endregion
 

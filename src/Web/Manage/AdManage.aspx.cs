@@ -240,8 +240,7 @@ namespace TuanStu.Web
             if (!string.IsNullOrEmpty(shopname))//如果有店铺名的要求
             {
                  list = new List<AdvertisementInfo>();
-                var temp = advertisement.GetAdvertisementsByPriorityAndType(p_min, p_max, type, -1, true);
-                foreach(AdvertisementInfo ai in temp)
+                foreach(AdvertisementInfo ai in advertisement.GetAdvertisementsByPriorityAndType(p_min, p_max, type, -1, true))
                 {
                     if (ai.Detail.Contains(shopname) || ai.ShopName.Contains(shopname))
                     {

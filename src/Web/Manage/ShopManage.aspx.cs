@@ -255,8 +255,6 @@ namespace TuanStu.Web
                 string shop_phone = WebUtility.InputText(shop_phone_box.Text, 20);
                 //shop地址
                 string shop_address = WebUtility.InputText(shop_address_box.Text, 80);
-                //图片地址
-                string seletedImgUrl = img_filename;
                 //学校id表
                 IList<int> schools = new List<int>();
                 for (int i = 0; i < SchoolsCheckBoxList.Items.Count; i++)
@@ -275,7 +273,7 @@ namespace TuanStu.Web
                     int.Parse(area_radio.SelectedValue),
                     shop_name, 
                     shop_info, 
-                    seletedImgUrl, 
+                    img_filename, 
                     shop_phone, 
                     shop_address, 
                     true, 

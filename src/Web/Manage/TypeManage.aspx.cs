@@ -60,8 +60,6 @@ public partial class Manage_TypeManage : System.Web.UI.Page
     #region 按钮单击事件
     protected void ButtonControl_Command(object sender, CommandEventArgs e)
     {
-        int result = 0;
-
         try
         {
             if (itemType == null) itemType = new ItemType();
