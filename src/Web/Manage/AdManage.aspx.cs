@@ -29,8 +29,8 @@ namespace TuanStu.Web
             if (!IsPostBack)
             {
                 //从COOKIE 中判断发布、修改 成功没有
-                string postz = WebUtility.GetCookies(this.Context, "post_result");
-                if (!string.IsNullOrEmpty(postz) && postz.Equals("true"))
+                string cookies = WebUtility.GetCookies(this.Context, "post_result");
+                if (!string.IsNullOrEmpty(cookies) && cookies.Equals("true"))
                 {
                     WebUtility.SetCookies(this.Context, "post_result", "false", 1);
                     ClientScript.RegisterClientScriptBlock(this.GetType(), "", "alert(\"发布、修改成功\");", true);
@@ -132,7 +132,7 @@ namespace TuanStu.Web
                 #region    上传文件
                 if (ImgUpload.HasFile)
                 {
-                    string save_path = ConfigurationManager.AppSettings["AdImgUrl"].ToString();;        //存储路径
+                    string save_path = ConfigurationManager.AppSettings["AdImgUrl"].ToString();        //存储路径
                     string error_message = "";
                     if (WebUtility.UploadFile(ref ImgUpload, save_path, ref imgurl, ref error_message)==false)
                     {
@@ -167,10 +167,10 @@ namespace TuanStu.Web
         protected void Ad_Command(object sender, System.Web.UI.WebControls.CommandEventArgs e)
         {
             if (advertisement == null) advertisement = new Advertisement();
-            string _Name = e.CommandName;
+            string actionName = e.CommandName;
             int id = int.Parse(e.CommandArgument.ToString());
             
-            switch (_Name)
+            switch (actionName)
             {
                 case "Edit":
                     Response.Redirect("~/Manage/AdEdit.aspx?id=" + id);

@@ -21,8 +21,8 @@ public partial class Manage_TypeManage : System.Web.UI.Page
         if (!IsPostBack)
         {
             #region COOKIE
-            string postz = TuanStu.Web.WebUtility.GetCookies(this.Context, "post_result");
-            if (!string.IsNullOrEmpty(postz) && postz.Equals("true"))
+            string cookies = TuanStu.Web.WebUtility.GetCookies(this.Context, "post_result");
+            if (!string.IsNullOrEmpty(cookies) && cookies.Equals("true"))
             {
                 TuanStu.Web.WebUtility.SetCookies(this.Context, "post_result", "false", 1);
                 ClientScript.RegisterClientScriptBlock(this.GetType(), "", "alert(\"发布、修改成功\");", true);
